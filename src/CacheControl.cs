@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CacheControl : MonoBehaviour
+{
+	public void ClearCache()
+	{
+	        Caching.CleanCache();
+	}
+}

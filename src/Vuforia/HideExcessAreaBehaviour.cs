@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vuforia
+{
+    /// A custom handler that implements the HideExcessAreaAbstractBehaviour functionalities.
+    public class HideExcessAreaBehaviour : HideExcessAreaAbstractBehaviour
+    {
+        #region PRIVATE_MEMBER_VARIABLES
+        #endregion PRIVATE_MEMBER_VARIABLES
+    }
+}
