@@ -1,4 +1,3 @@
-using Calmevex;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

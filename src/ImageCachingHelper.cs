@@ -1,4 +1,3 @@
-using Calmevex;
 using System.IO;
 using UnityEngine;
 
