@@ -1,0 +1,117 @@
+// Stand-in for the engine: game objects, components and behaviours.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> comps = new List<Component>();
+        internal bool active = true;
+        internal int kind; // of a root: 0 in the loaded scene, 1 kept across loads, 2 prefab
+        readonly Transform tr;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name)
+        {
+            this.name = name;
+            tr = new RectTransform { go = this };
+            comps.Add(tr);
+            Engine.objects.Add(this);
+        }
+
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
+        public bool CompareTag(string t) => tag == t;
+        public Transform transform => tr;
+        public GameObject gameObject => this;
+        public bool activeSelf => active;
+        public bool activeInHierarchy => active && (tr.par is null || tr.par.go.activeInHierarchy);
+        internal int Kind => tr.root.go.kind;
+
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            active = value;
+            Engine.Refresh(this);
+        }
+
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var g = new GameObject(type.ToString());
+            g.AddComponent<MeshRenderer>();
+            g.AddComponent<BoxCollider>();
+            return g;
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.go = this;
+            comps.Add(c);
+            Serial.Defaults(c);
+            Engine.Sync(c, true);
+            Engine.Sync(c);
+            return c;
+        }
+
+        public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
+        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
+        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(this, includeInactive, l); return l.ToArray(); }
+        static void Collect<T>(GameObject g, bool all, List<T> l)
+        {
+            if (!all && !g.activeInHierarchy) return;
+            l.AddRange(g.comps.OfType<T>());
+            foreach (var k in g.tr.kids) Collect(k.go, all, l);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (var t = tr; t is object; t = t.par) if (t.go.GetComponent<T>() is T c) return c;
+            return default;
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        internal bool awoken, live, started;
+        public GameObject gameObject => go;
+        public Transform transform => go?.transform;
+        public string tag { get => go.tag; set => go.tag = value; }
+        public bool CompareTag(string t) => go.tag == t;
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(Type type) => go.GetComponent(type);
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+    }
+
+    public class Behaviour : Component
+    {
+        bool on = true;
+        public bool enabled { get => on; set { if (on == value) return; on = value; Engine.Sync(this); } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
+        public Coroutine StartCoroutine(string methodName) =>
+            Engine.StartRoutine(this, Engine.Call(this, methodName) as IEnumerator, methodName);
+        public void StopCoroutine(string methodName) => Engine.Stop(r => r.owner == this && r.name == methodName);
+        public void StopCoroutine(IEnumerator routine) => Engine.Stop(r => r.owner == this && r.root == routine);
+        public void StopCoroutine(Coroutine routine) => Engine.Stop(r => r == routine);
+        public void StopAllCoroutines() => Engine.Stop(r => r.owner == this);
+
+        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Inv { m = this, n = methodName, t = Time.time + time });
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.m == this && i.n == methodName);
+        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.m == this);
+        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.m == this && i.n == methodName);
+        public bool IsInvoking() => Engine.invokes.Exists(i => i.m == this);
+    }
+}
