@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ShowroomItem : MonoBehaviour
+{
+	public Item Item;
+}

@@ -1,0 +1,6 @@
+public enum StartupOptions
+{
+	Default,
+	Update,
+	Logout
+}
