@@ -242,7 +242,7 @@ public class AR_Scene : MonoBehaviour
 		Vector3 half = bounds.size * 0.7f;
 		half.y *= verticalDivider;
 
-		Collider[] hitColliders = Physics.OverlapBox(start, half, Quaternion.identity, ObjectsLayer);
+		Collider[] hitColliders = Physics.OverlapBox(start, half, Quaternion.identity, 1 << ObjectsLayer);
 		// Only the first overlap is used. If that collider is the item itself, the default parent
 		// is returned.
 		if (hitColliders.Length > 0 && hitColliders[0].gameObject != itemGo)
