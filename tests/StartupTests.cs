@@ -1,0 +1,190 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static App;
+
+public class StartupTests
+{
+    static string Alert(string name) => Host.LoadAsset<UI_Dialog.AlertMessageData>("Alerts/" + name + ".json").DefaultMessage;
+
+    [Fact]
+    public void FirstStartMakesFoldersSavesSettingsAndAsksLoginOrDemo()
+    {
+        string data = Start();
+        Assert.True(Directory.Exists(Path.Combine(data, "images")));
+        Assert.True(Directory.Exists(Path.Combine(data, "users_designs")));
+        Assert.True(File.Exists(Path.Combine(data, "settings.dat")));
+        Assert.True(File.Exists(Path.Combine(data, "users.dat")));
+        Assert.True(Active("LoginOrDemo"));
+        Assert.False(Active("LoginForm"));
+        Assert.True(Active("Demo") && Active("Login"));
+    }
+
+    [Fact]
+    public void LogoutModeShowsTheLoginForm()
+    {
+        Start(before: () => GlobalPersistent.StartupMode = StartupOptions.Logout);
+        Assert.True(Active("LoginForm"));
+        Assert.False(Active("LoginOrDemo"));
+    }
+
+    [Fact]
+    public void OnlineLoginDownloadsContentAndBuildsCategories()
+    {
+        string data = Start();
+        LogIn();
+        Until(() => Active("Start"));
+        Assert.Equal("3/3", Text("ABStatus"));
+        Assert.Equal("15/15", Text("ImagesStatus"));
+        var categories = GlobalPersistent.AppData.Categories;
+        Assert.Equal(new[] { "All", "Free", "Favourites", "Boxes", "Displays" }, categories.Select(c => c.CategoryName));
+        Assert.Equal(new[] { 3, 1, 1, 2, 1 }, categories.Select(c => c.ItemList.Count));
+        Assert.All(categories, c => Assert.NotNull(c.Icon));
+        Assert.All(categories[0].ItemList, i => Assert.NotNull(i.Icon));
+        Assert.Equal(15, Directory.GetFiles(Path.Combine(data, "images")).Length);
+        Assert.True(File.Exists(Path.Combine(data, "users_designs", "DEMO_designs.dat")));
+        Assert.Equal("DEMO", GlobalPersistent.AppData.LastUser.username);
+
+        Host.Click("Start");
+        Until(() => Active("Circle"));
+    }
+
+    [Fact]
+    public void CachedContentCountsAsDoneOnTheNextLogin()
+    {
+        string data = Start();
+        LogIn();
+        Until(() => Active("Start"));
+        File.Delete(Directory.GetFiles(Path.Combine(data, "images"))[0]);
+        Start(data, before: () => GlobalPersistent.StartupMode = StartupOptions.Update);
+        Assert.True(Active("Spinner") || Active("ContentUpdate"));
+        Until(() => Active("Start"));
+        Assert.Equal("3/3", Text("ABStatus"));
+        Assert.Equal("15/15", Text("ImagesStatus"));
+        Assert.Equal(15, Directory.GetFiles(Path.Combine(data, "images")).Length);
+    }
+
+    [Fact]
+    public void SubmitNeedsBothFieldsAndAnEmptyFieldMakesNoRequest()
+    {
+        Start();
+        Host.Click("Login");
+        var submit = Find<Button>("Submit");
+        Assert.False(submit.interactable);
+        Host.Type("Username", "DEMO");
+        Assert.False(submit.interactable);
+        Host.Type("Password", "demo");
+        Assert.True(submit.interactable);
+        Host.Type("Username", "");
+        Assert.False(submit.interactable);
+
+        Find<Startup>("Startup").LogIn("", "demo", false);
+        Host.Run(0.5f);
+        Assert.True(Active("LoginForm"));
+        Assert.False(Active("Spinner"));
+    }
+
+    [Fact]
+    public void WrongPasswordAlertsAndGoesBackToTheLoginForm()
+    {
+        Start();
+        LogIn("DEMO", "wrong");
+        Until(() => Active("AlertDialog"));
+        Assert.Equal(Alert("WrongCredentials"), Text("AlertMessage"));
+        Assert.True(Active("LoginForm"));
+        Assert.Empty(GlobalPersistent.AppData.Users);
+    }
+
+    [Fact]
+    public void UnreadableAnswerShowsTheParseErrorOnlyWithDebugOn()
+    {
+        Start(apiUrl: "http://127.0.0.1:" + Server.Port + "/files/images/D1.png");
+        Settings.DebugOn = true;
+        LogIn();
+        Until(() => Active("AlertDialog"));
+        Assert.Equal("Error while parsing api response", Text("AlertMessage"));
+        Assert.True(Active("LoginForm"));
+
+        Start(apiUrl: "http://127.0.0.1:" + Server.Port + "/files/images/D1.png");
+        LogIn();
+        Host.Run(1f);
+        Assert.False(Active("AlertDialog"));
+        Assert.True(Active("LoginForm"));
+    }
+
+    [Fact]
+    public void OfflineLoginUsesTheSavedUserAndDesigns()
+    {
+        string data = Start();
+        LogIn();
+        Until(() => Active("Start"));
+        string offline = "http://127.0.0.1:" + FreePort() + "/api/login";
+
+        Start(data, offline);
+        LogIn();
+        Until(() => Active("Start"));
+        Assert.Equal("3/3", Text("ABStatus"));
+        Assert.Equal("15/15", Text("ImagesStatus"));
+        Assert.Equal(5, GlobalPersistent.AppData.Categories.Count);
+
+        Start(data, offline);
+        LogIn("OTHER", "demo");
+        Until(() => Active("AlertDialog"));
+        Assert.Equal(Alert("WrongCredentials"), Text("AlertMessage"));
+
+        File.Delete(Path.Combine(data, "users_designs", "DEMO_designs.dat"));
+        Start(data, offline);
+        LogIn();
+        Until(() => Active("AlertDialog"));
+        Assert.Equal(Alert("NoContentInLocal"), Text("AlertMessage"));
+        Assert.True(Active("LoginForm"));
+    }
+
+    [Fact]
+    public void OfflineLoginWithoutSavedUsersIsAConnectionError()
+    {
+        Start(apiUrl: "http://127.0.0.1:" + FreePort() + "/api/login");
+        LogIn();
+        Until(() => Active("AlertDialog"));
+        Assert.Equal(Alert("ConnectionError"), Text("AlertMessage"));
+        Assert.True(Active("LoginForm"));
+    }
+
+    [Fact]
+    public void CancelAndDemoNavigateBetweenTheViews()
+    {
+        Start();
+        Host.Click("Demo");
+        Assert.True(Active("ContentUpdate"));
+        Assert.True(Active("Start"));
+        Assert.Equal("1/1", Text("ABStatus"));
+        Assert.Equal("0/0", Text("ImagesStatus"));
+        Host.Click("CancelUpdate");
+        Assert.True(Active("LoginForm"));
+        Host.Click("Cancel");
+        Assert.True(Active("LoginOrDemo"));
+        Host.Click("Login");
+        Assert.True(Active("LoginForm"));
+        Host.Click("Register");
+        Assert.Contains(Find<LoginForm>("LoginForm").ArtioscadRegisterPage, Application.openedURLs);
+    }
+
+    [Fact]
+    public void RememberMeLogsTheUserInAtTheNextStart()
+    {
+        string data = Start();
+        LogIn(remember: true);
+        Until(() => Active("Start"));
+
+        Start(data);
+        Assert.True(GlobalPersistent.Settings.AutoLogin);
+        Until(() => Active("Start"));
+        Assert.Equal("DEMO", GlobalPersistent.AppData.LastUser.username);
+
+        Host.Click("CancelUpdate");
+        Assert.True(Find<Toggle>("RememberMe").isOn);
+        Assert.Equal("DEMO", Find<InputField>("Username").text);
+    }
+}
