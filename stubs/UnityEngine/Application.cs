@@ -40,7 +40,6 @@ namespace UnityEngine
     {
         static string Text(object message) => message == null ? "Null" : message.ToString();
         public static void Log(object message) => Console.WriteLine(Text(message));
-        public static void LogWarning(object message) => Console.WriteLine(Text(message));
         public static void LogError(object message) => Console.Error.WriteLine(Text(message));
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
@@ -53,7 +52,7 @@ namespace UnityEngine
     }
 
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public class SpaceAttribute : Attribute { public SpaceAttribute() { } }
     public class HideInInspector : Attribute { }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }

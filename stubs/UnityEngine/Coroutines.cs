@@ -26,7 +26,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal string name;
-        internal IEnumerator root;
         internal object wait;
         internal float until;
         internal int frame;

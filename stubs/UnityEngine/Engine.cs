@@ -119,7 +119,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + m.name + "' is inactive!");
                 return null;
             }
-            var r = new Coroutine { owner = m, name = name, root = e, frame = frame };
+            var r = new Coroutine { owner = m, name = name, frame = frame };
             r.stack.Push(e);
             routines.Add(r);
             Advance(r);

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
         public Transform transform => tr;
         public GameObject gameObject => this;
         public bool activeSelf => active;
@@ -59,7 +58,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
-        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(this, includeInactive, l); return l.ToArray(); }
@@ -69,11 +67,6 @@ namespace UnityEngine
             l.AddRange(g.comps.OfType<T>());
             foreach (var k in g.tr.kids) Collect(k.go, all, l);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = tr; t is object; t = t.par) if (t.go.GetComponent<T>() is T c) return c;
-            return default;
-        }
     }
 
     public class Component : Object
@@ -82,14 +75,10 @@ namespace UnityEngine
         internal bool awoken, live, started;
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -104,14 +93,9 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) =>
             Engine.StartRoutine(this, Engine.Call(this, methodName) as IEnumerator, methodName);
         public void StopCoroutine(string methodName) => Engine.Stop(r => r.owner == this && r.name == methodName);
-        public void StopCoroutine(IEnumerator routine) => Engine.Stop(r => r.owner == this && r.root == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.Stop(r => r == routine);
         public void StopAllCoroutines() => Engine.Stop(r => r.owner == this);
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Inv { m = this, n = methodName, t = Time.time + time });
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.m == this && i.n == methodName);
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.m == this);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.m == this && i.n == methodName);
-        public bool IsInvoking() => Engine.invokes.Exists(i => i.m == this);
     }
 }

@@ -127,7 +127,7 @@ namespace UnityEngine
             Input.touches = new Touch[Math.Max(n, 0)];
             for (int i = 0; i < n; i++)
                 Input.touches[i] = i == 0 ? new Touch { position = p, deltaPosition = delta }
-                    : new Touch { fingerId = i, position = new Vector2(start.x + 100 * i, start.y) };
+                    : new Touch { position = new Vector2(start.x + 100 * i, start.y) };
         }
 
         public static void Tap(float x, float y)

@@ -55,18 +55,14 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite { texture = texture };
         }
     }
 
-    public class Material : Object
-    {
-        public Color color { get; set; } = Color.white;
-    }
+    public class Material : Object { }
 
     public class Renderer : Component
     {
@@ -84,7 +80,5 @@ namespace UnityEngine
             string file = Path.Combine(Host.AssetsPath, "Resources", path + ".mat");
             return File.Exists(file) ? new Material { name = Path.GetFileNameWithoutExtension(file) } : null;
         }
-
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 }

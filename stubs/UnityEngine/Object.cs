@@ -21,7 +21,6 @@ namespace UnityEngine
             set { if (this is Component c) c.go.nm = value; else nm = value; }
         }
 
-        public int GetInstanceID() => id;
         public override string ToString() => name;
         public override int GetHashCode() => id;
         public override bool Equals(object o) => Same(this, o as Object) && (o is Object || o == null);

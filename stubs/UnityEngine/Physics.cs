@@ -35,9 +35,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public float drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic;
+        public bool useGravity = true;
         public RigidbodyConstraints constraints;
-        public Vector3 velocity;
     }
 
     public class Rigidbody2D : Component { }
@@ -51,15 +50,12 @@ namespace UnityEngine
         static IEnumerable<Collider> All(int mask) =>
             Engine.Live().Where(g => (mask & (1 << g.layer)) != 0).SelectMany(g => g.comps.OfType<Collider>()).Where(c => c.enabled);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
             float best = maxDistance;
             foreach (var c in All(layerMask))
-                if (Hit(ray, c.bounds, out float t) && t <= best) { best = t; hitInfo = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = c }; }
+                if (Hit(ray, c.bounds, out float t) && t <= best) { best = t; hitInfo = new RaycastHit { point = ray.GetPoint(t), collider = c }; }
             return hitInfo.collider is object;
         }
 

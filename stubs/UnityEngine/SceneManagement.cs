@@ -16,8 +16,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
 
-        public static Scene GetActiveScene() => Engine.scene;
-
         // Carried out at the end of the frame.
         public static void LoadScene(string sceneName)
         {

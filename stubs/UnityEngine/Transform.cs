@@ -15,17 +15,9 @@ namespace UnityEngine
         public Transform root => par is null ? this : par.root;
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
-        public int GetSiblingIndex() => par is null ? 0 : par.kids.IndexOf(this);
         public void SetAsFirstSibling() { if (par is object) { par.kids.Remove(this); par.kids.Insert(0, this); } }
         public void SetAsLastSibling() { if (par is object) { par.kids.Remove(this); par.kids.Add(this); } }
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var part in n.Split('/')) if ((t = t.kids.Find(k => k.name == part)) is null) return null;
-            return t;
-        }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -50,10 +42,8 @@ namespace UnityEngine
         public Quaternion rotation { get => par is null ? lr : par.rotation * lr; set => lr = par is null ? value : Quaternion.Inverse(par.rotation) * value; }
         public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -69,15 +59,12 @@ namespace UnityEngine
 
         // Axes are in local space, as the engine's default.
         public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
-        public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 d = worldPosition - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
     }
 
     public class RectTransform : Transform { }

@@ -77,7 +77,6 @@ namespace UnityEngine
             Path.Combine(CacheFolder, Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(url ?? ""))).Substring(0, 32) + "_" + version);
 
         public override bool keepWaiting => !done;
-        public bool isDone => done;
         public string error => done ? err ?? "" : null;
         public byte[] bytes => done && data != null ? data : Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');

@@ -24,11 +24,6 @@ namespace Vuforia
             handler.OnTrackableStateChanged(CurrentStatus, CurrentStatus);
         }
 
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler handler)
-        {
-            return handlers.Remove(handler);
-        }
-
         public void ReportStatus(Status newStatus)
         {
             Status previous = CurrentStatus;
