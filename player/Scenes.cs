@@ -65,7 +65,9 @@ public static class Scenes
 
     static Transform Canvas()
     {
-        return Go("Canvas", null).transform;
+        var canvas = Go("Canvas", null);
+        canvas.AddComponent<TranslatableUI_Root>();
+        return canvas.transform;
     }
 
     static Camera MainCamera(Transform parent)
@@ -117,8 +119,8 @@ public static class Scenes
         var dilemma = Add<StartupDilemma>("LoginOrDemo", canvas, false);
         dilemma.gameObject.AddComponent<TranslatableUI_Root>();
         dilemma.Startup = startup;
-        dilemma.DemoButton = Btn("Demo", dilemma.transform, "DemoLabel");
-        dilemma.LoginButton = Btn("Login", dilemma.transform, "LoginLabel");
+        dilemma.DemoButton = Btn("Demo", dilemma.transform, "Try the demo");
+        dilemma.LoginButton = Btn("Login", dilemma.transform, "Log in");
         startup.LoginOrDemo = dilemma.gameObject;
 
         var login = Add<LoginForm>("LoginForm", canvas, false);
@@ -149,7 +151,7 @@ public static class Scenes
         update.StartButton = Btn("Start", update.transform, "CONTENT_UPDATE_START", () => SceneManager.LoadScene("Showroom"));
         startup.ContentUpdateView = update.gameObject;
 
-        Btn("ClearImages", canvas, "ClearImagesLabel", startup.ClearAllImages);
+        Btn("ClearImages", canvas, "Clear images", startup.ClearAllImages);
     }
 
     static Circle Carousel(Transform canvas, Vector3 position)
@@ -207,10 +209,10 @@ public static class Scenes
         info.InfoPanel = Go("InfoPanel", info.transform, false);
         info.DesignName = Label("DesignName", info.InfoPanel.transform);
         info.DesignIcon = Add<Image>("DesignIcon", info.InfoPanel.transform);
-        info.OpenSliderButton = Btn("OpenSlider", info.InfoPanel.transform, "OpenSliderLabel");
-        info.ArButton = Btn("AR", info.InfoPanel.transform, "ArLabel");
-        info.YouTubeButton = Btn("YouTube", info.InfoPanel.transform, "YouTubeLabel");
-        info.ViewMeasuresToggle = Check("ViewMeasures", info.InfoPanel.transform, "ViewMeasuresLabel");
+        info.OpenSliderButton = Btn("OpenSlider", info.InfoPanel.transform, "Images");
+        info.ArButton = Btn("AR", info.InfoPanel.transform, "View in AR");
+        info.YouTubeButton = Btn("YouTube", info.InfoPanel.transform, "Video");
+        info.ViewMeasuresToggle = Check("ViewMeasures", info.InfoPanel.transform, "Hide measures");
         Btn("CloseInfo", info.InfoPanel.transform, "CLOSE_BUTTON", info.Close);
         showroom.DesignInfoView = info;
 
@@ -237,9 +239,9 @@ public static class Scenes
         var menu = Add<SideSpringPanel>("Menu", canvas);
         var debug = Add<DebugPanel>("DebugPanel", menu.transform);
         var cache = Add<CacheControl>("CacheControl", menu.transform);
-        Btn("ClearUsersData", menu.transform, "ClearUsersDataLabel", debug.ClearAllUsersData);
-        Btn("RemoveSettings", menu.transform, "RemoveSettingsLabel", debug.RemoveSettingsFile);
-        Btn("ClearCache", menu.transform, "ClearCacheLabel", cache.ClearCache);
+        Btn("ClearUsersData", menu.transform, "Clear users' data", debug.ClearAllUsersData);
+        Btn("RemoveSettings", menu.transform, "Remove settings", debug.RemoveSettingsFile);
+        Btn("ClearCache", menu.transform, "Clear cache", cache.ClearCache);
         Btn("MenuButton", canvas, "OPEN_BUTTON", menu.Open);
         Add<RawImage>("Closer", canvas).gameObject.AddComponent<UI_Closer>();
 
