@@ -23,6 +23,26 @@ public class StartupTests
     }
 
     [Fact]
+    public void ThePlayerStartsTheAppAndRunsCommandsFromItsInput()
+    {
+        var start = new System.Diagnostics.ProcessStartInfo("dotnet", "Player.dll " + NewFolder())
+        {
+            WorkingDirectory = System.AppContext.BaseDirectory,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        using (var player = System.Diagnostics.Process.Start(start))
+        {
+            player.StandardInput.Write("click Demo\nscreen\nquit\n");
+            player.StandardInput.Close();
+            string output = player.StandardOutput.ReadToEnd();
+            Assert.True(player.WaitForExit(30000));
+            Assert.Contains("ImagesStatus text=\"0/0\"", output);
+            Assert.Contains("Start button", output);
+        }
+    }
+
+    [Fact]
     public void LogoutModeShowsTheLoginForm()
     {
         Start(before: () => GlobalPersistent.StartupMode = StartupOptions.Logout);
@@ -38,6 +58,9 @@ public class StartupTests
         Until(() => Active("Start"));
         Assert.Equal("3/3", Text("ABStatus"));
         Assert.Equal("15/15", Text("ImagesStatus"));
+        var bar = Find<ProgressBar>("ImagesProgress");
+        Assert.Equal(1f, bar.Bar.rectTransform.localScale.x);
+        Assert.Equal(bar.LoadingFinishedColor, bar.Bar.color);
         var categories = GlobalPersistent.AppData.Categories;
         Assert.Equal(new[] { "All", "Free", "Favourites", "Boxes", "Displays" }, categories.Select(c => c.CategoryName));
         Assert.Equal(new[] { 3, 1, 1, 2, 1 }, categories.Select(c => c.ItemList.Count));
