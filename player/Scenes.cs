@@ -70,6 +70,13 @@ public static class Scenes
         return canvas.transform;
     }
 
+    static T View<T>(string name, Transform canvas) where T : Component
+    {
+        var view = Add<T>(name, canvas, false);
+        view.gameObject.AddComponent<TranslatableUI_Root>();
+        return view;
+    }
+
     static Camera MainCamera(Transform parent)
     {
         var cam = Add<Camera>("Main Camera", parent);
@@ -116,15 +123,13 @@ public static class Scenes
         startup.CanvasBackground = Go("CanvasBackground", canvas, false);
         startup.SpinnerView = Add<WaitingSpinner>("Spinner", canvas, false).gameObject;
 
-        var dilemma = Add<StartupDilemma>("LoginOrDemo", canvas, false);
-        dilemma.gameObject.AddComponent<TranslatableUI_Root>();
+        var dilemma = View<StartupDilemma>("LoginOrDemo", canvas);
         dilemma.Startup = startup;
         dilemma.DemoButton = Btn("Demo", dilemma.transform, "Try the demo");
         dilemma.LoginButton = Btn("Login", dilemma.transform, "Log in");
         startup.LoginOrDemo = dilemma.gameObject;
 
-        var login = Add<LoginForm>("LoginForm", canvas, false);
-        login.gameObject.AddComponent<TranslatableUI_Root>();
+        var login = View<LoginForm>("LoginForm", canvas);
         login.Startup = startup;
         Label("LOGIN_FORM_TITLE", login.transform);
         Label("LOGIN_FORM_USERNAME_LABEL", login.transform);
@@ -137,8 +142,7 @@ public static class Scenes
         Btn("Register", login.transform, "REGISTER_ON_WEB_SITE", login.GoToArtioscadRegisterPage);
         startup.LoginView = login.gameObject;
 
-        var update = Add<ContentUpdate>("ContentUpdate", canvas, false);
-        update.gameObject.AddComponent<TranslatableUI_Root>();
+        var update = View<ContentUpdate>("ContentUpdate", canvas);
         update.Startup = startup;
         Label("CONTENT_UPDATE_TITLE", update.transform);
         Label("CONTENT_UPDATE_MODELS_3D", update.transform);
