@@ -17,6 +17,8 @@ static class App
     public const string Design1 = "Box one", Design2 = "Box two", Design3 = "Display three", VideoId = "abcDEF12345";
     public static readonly CatalogServer.Server Server = CatalogServer.Server.Start(FreePort());
     public static string ApiUrl => "http://127.0.0.1:" + Server.Port + "/api/login";
+    public static string FileUrl(string path) => "http://127.0.0.1:" + Server.Port + "/files/" + path;
+    public static string UnreachableApiUrl() => "http://127.0.0.1:" + FreePort() + "/api/login";
 
     public static int FreePort()
     {
@@ -60,10 +62,16 @@ static class App
         Host.Click("Submit");
     }
 
-    public static void ToShowroom()
+    /// <summary>Logs in and waits for the finished content update.</summary>
+    public static void LogInUpdated()
     {
         LogIn();
         Until(() => Active("Start"));
+    }
+
+    public static void ToShowroom()
+    {
+        LogInUpdated();
         Host.Click("Start");
         Until(() => Active("Circle") && Active(Design1));
     }

@@ -11,8 +11,7 @@ public class ArTests
     static AR_Scene OpenAr()
     {
         Start();
-        LogIn();
-        Until(() => Active("Start"));
+        LogInUpdated();
         SceneManager.LoadScene("AR");
         Until(() => Active("AR_Scene") && Active(Design2));
         return Find<AR_Scene>("AR_Scene");

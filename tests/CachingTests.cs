@@ -11,7 +11,7 @@ public class CachingTests
     {
         string data = Start();
         string path = Path.Combine(data, "thumb.png");
-        string url = "http://127.0.0.1:" + Server.Port + "/files/images/D1.png";
+        string url = FileUrl("images/D1.png");
         var cacher = Singleton<DownloadableResourceCacher>.Instance;
         Texture2D first = null, second = null;
         cacher.LoadTextureFromServerOrCache(path, url, t => first = t);

@@ -90,8 +90,7 @@ public class SettingsTests
     public void UpkeepButtonsClearUsersSettingsCacheAndImages()
     {
         string data = Start();
-        LogIn();
-        Until(() => Active("Start"));
+        LogInUpdated();
         var design = GlobalPersistent.AppData.CurrentUserDesignItems.Designs[0];
         Assert.True(Caching.IsVersionCached(design.UriCurrentPlatformAB, design.Version));
         Host.Click("ClearImages");

@@ -48,8 +48,7 @@ public class ShowroomTests
     {
         Start();
         Settings.EnableMock = true;
-        LogIn();
-        Until(() => Active("Start"));
+        LogInUpdated();
         Host.Click("Start");
         Until(() => Active("Mock box"));
         var titles = Object.FindObjectOfType<Circle>().GetComponentsInChildren<ViewItemCard>().Select(c => c.title.text);

@@ -54,8 +54,7 @@ public class StartupTests
     public void OnlineLoginDownloadsContentAndBuildsCategories()
     {
         string data = Start();
-        LogIn();
-        Until(() => Active("Start"));
+        LogInUpdated();
         Assert.Equal("3/3", Text("ABStatus"));
         Assert.Equal("15/15", Text("ImagesStatus"));
         var bar = Find<ProgressBar>("ImagesProgress");
@@ -78,8 +77,7 @@ public class StartupTests
     public void CachedContentCountsAsDoneOnTheNextLogin()
     {
         string data = Start();
-        LogIn();
-        Until(() => Active("Start"));
+        LogInUpdated();
         File.Delete(Directory.GetFiles(Path.Combine(data, "images"))[0]);
         Start(data, before: () => GlobalPersistent.StartupMode = StartupOptions.Update);
         Assert.True(Active("Spinner") || Active("ContentUpdate"));
@@ -123,14 +121,14 @@ public class StartupTests
     [Fact]
     public void UnreadableAnswerShowsTheParseErrorOnlyWithDebugOn()
     {
-        Start(apiUrl: "http://127.0.0.1:" + Server.Port + "/files/images/D1.png");
+        Start(apiUrl: FileUrl("images/D1.png"));
         Settings.DebugOn = true;
         LogIn();
         Until(() => Active("AlertDialog"));
         Assert.Equal("Error while parsing api response", Text("AlertMessage"));
         Assert.True(Active("LoginForm"));
 
-        Start(apiUrl: "http://127.0.0.1:" + Server.Port + "/files/images/D1.png");
+        Start(apiUrl: FileUrl("images/D1.png"));
         LogIn();
         Host.Run(1f);
         Assert.False(Active("AlertDialog"));
@@ -141,13 +139,11 @@ public class StartupTests
     public void OfflineLoginUsesTheSavedUserAndDesigns()
     {
         string data = Start();
-        LogIn();
-        Until(() => Active("Start"));
-        string offline = "http://127.0.0.1:" + FreePort() + "/api/login";
+        LogInUpdated();
+        string offline = UnreachableApiUrl();
 
         Start(data, offline);
-        LogIn();
-        Until(() => Active("Start"));
+        LogInUpdated();
         Assert.Equal("3/3", Text("ABStatus"));
         Assert.Equal("15/15", Text("ImagesStatus"));
         Assert.Equal(5, GlobalPersistent.AppData.Categories.Count);
@@ -168,7 +164,7 @@ public class StartupTests
     [Fact]
     public void OfflineLoginWithoutSavedUsersIsAConnectionError()
     {
-        Start(apiUrl: "http://127.0.0.1:" + FreePort() + "/api/login");
+        Start(apiUrl: UnreachableApiUrl());
         LogIn();
         Until(() => Active("AlertDialog"));
         Assert.Equal(Alert("ConnectionError"), Text("AlertMessage"));
