@@ -20,7 +20,6 @@ namespace UnityThreading
 
 		public bool HasEnded { get { return hasEnded; } }
 		public bool IsSucceeded { get { return hasEnded && Exception == null; } }
-		public bool IsFailed { get { return hasEnded && Exception != null; } }
 		public Exception Exception { get; private set; }
 
 		public object Result

@@ -56,7 +56,6 @@ namespace UnityEngine
     public class HideInInspector : Attribute { }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    public class SerializeField : Attribute { }
 }
 
 namespace UnityEngine.Serialization

@@ -90,8 +90,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) =>
-            Engine.StartRoutine(this, Engine.Call(this, methodName) as IEnumerator, methodName);
         public void StopCoroutine(string methodName) => Engine.Stop(r => r.owner == this && r.name == methodName);
         public void StopAllCoroutines() => Engine.Stop(r => r.owner == this);
 

@@ -120,7 +120,7 @@ namespace UnityEngine
 
         internal static bool Saved(FieldInfo f, bool anyAccess) =>
             !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)
-            && (anyAccess || f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField"));
+            && (anyAccess || f.IsPublic);
 
         internal static void Defaults(object o, int depth = 0)
         {
