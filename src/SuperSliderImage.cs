@@ -11,7 +11,7 @@ public class SuperSliderImage : MonoBehaviour
 
     public void SetSLide(SuperSliderSlide newSlide, float delay = 0.7f)
     {
-        CancelInvoke("LoadImage");
+        CancelInvoke("LoadImageDelayed");
 
         if (newSlide != slide)
         {

@@ -118,29 +118,30 @@ public class ShowroomTests
     {
         Start();
         ToShowroom();
-        var item = Show(Design1);
+        var slides = Show(Design3).RawData.SliderResources;
         Host.Click("GesturesPanel");
         Host.Click("OpenSlider");
         Assert.True(Active("SliderPanel"));
-        Assert.Equal("1/2", Text("SlideCount"));
-        Assert.Equal(item.RawData.SliderResources[0].FileDescEn, Text("SlideTitle"));
-        var center = Find<SuperSliderImage>("SlideImage1");
-        Until(() => center.image.sprite != null);
+        Assert.Equal("1/3", Text("SlideCount"));
+        Assert.Equal(slides[0].FileDescEn, Text("SlideTitle"));
 
         Host.Drag("SliderGestures", 800, 960, 300, 960);
-        Assert.Equal("2/2", Text("SlideCount"));
-        Assert.Equal(item.RawData.SliderResources[1].FileDescEn, Text("SlideTitle"));
-        Host.Drag("SliderGestures", 800, 960, 300, 960);
-        Assert.Equal("1/2", Text("SlideCount"));
+        Assert.Equal("2/3", Text("SlideCount"));
+        Assert.Equal(slides[1].FileDescEn, Text("SlideTitle"));
+        var images = Object.FindObjectsOfType<SuperSliderImage>();
+        Until(() => images.All(i => i.image.sprite != null));
         Host.Drag("SliderGestures", 300, 960, 800, 960);
-        Assert.Equal("2/2", Text("SlideCount"));
+        Assert.Equal("1/3", Text("SlideCount"));
+        Host.Drag("SliderGestures", 300, 960, 800, 960);
+        Assert.Equal("3/3", Text("SlideCount"));
+        Assert.Equal(slides[2].FileDescEn, Text("SlideTitle"));
 
         Host.Click("SliderGestures");
         Assert.False(Active("SliderToolbar"));
         Host.Click("SliderGestures");
         Assert.True(Active("SliderToolbar"));
 
-        Until(() => Host.Find("SlideImage1").GetComponent<SuperSliderImage>().image.sprite != null);
+        Until(() => images.All(i => i.image.sprite != null));
         var texture = Host.Find("SlideImage1").GetComponent<SuperSliderImage>().image.sprite.texture;
         Host.Click("CloseSlider");
         Assert.False(Active("SliderPanel"));

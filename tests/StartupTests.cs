@@ -56,7 +56,7 @@ public class StartupTests
         string data = Start();
         LogInUpdated();
         Assert.Equal("3/3", Text("ABStatus"));
-        Assert.Equal("15/15", Text("ImagesStatus"));
+        Assert.Equal("17/17", Text("ImagesStatus"));
         var bar = Find<ProgressBar>("ImagesProgress");
         Assert.Equal(1f, bar.Bar.rectTransform.localScale.x);
         Assert.Equal(bar.LoadingFinishedColor, bar.Bar.color);
@@ -65,7 +65,7 @@ public class StartupTests
         Assert.Equal(new[] { 3, 1, 1, 2, 1 }, categories.Select(c => c.ItemList.Count));
         Assert.All(categories, c => Assert.NotNull(c.Icon));
         Assert.All(categories[0].ItemList, i => Assert.NotNull(i.Icon));
-        Assert.Equal(15, Directory.GetFiles(Path.Combine(data, "images")).Length);
+        Assert.Equal(17, Directory.GetFiles(Path.Combine(data, "images")).Length);
         Assert.True(File.Exists(Path.Combine(data, "users_designs", "DEMO_designs.dat")));
         Assert.Equal("DEMO", GlobalPersistent.AppData.LastUser.username);
 
@@ -83,8 +83,8 @@ public class StartupTests
         Assert.True(Active("Spinner") || Active("ContentUpdate"));
         Until(() => Active("Start"));
         Assert.Equal("3/3", Text("ABStatus"));
-        Assert.Equal("15/15", Text("ImagesStatus"));
-        Assert.Equal(15, Directory.GetFiles(Path.Combine(data, "images")).Length);
+        Assert.Equal("17/17", Text("ImagesStatus"));
+        Assert.Equal(17, Directory.GetFiles(Path.Combine(data, "images")).Length);
     }
 
     [Fact]
@@ -145,7 +145,7 @@ public class StartupTests
         Start(data, offline);
         LogInUpdated();
         Assert.Equal("3/3", Text("ABStatus"));
-        Assert.Equal("15/15", Text("ImagesStatus"));
+        Assert.Equal("17/17", Text("ImagesStatus"));
         Assert.Equal(5, GlobalPersistent.AppData.Categories.Count);
 
         Start(data, offline);
