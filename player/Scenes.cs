@@ -35,7 +35,7 @@ public static class Scenes
     {
         var button = Add<Button>(name, parent);
         button.gameObject.AddComponent<Image>();
-        Label(label, button.transform);
+        Label(label, button.transform).gameObject.AddComponent<TranslatableText>();
         if (onClick != null) button.onClick.AddListener(onClick);
         return button;
     }
@@ -113,7 +113,6 @@ public static class Scenes
         alert.Dialog = Go("AlertDialog", persistent.transform, false);
         alert.Message = Label("AlertMessage", alert.Dialog.transform);
         alert.CloseButton = Btn("AlertClose", alert.Dialog.transform, "CLOSE_BUTTON");
-        alert.CloseButton.GetComponentInChildren<Text>(true).gameObject.AddComponent<TranslatableText>();
 
         var canvas = Canvas();
         var startup = Add<Startup>("Startup", null);

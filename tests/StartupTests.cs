@@ -116,6 +116,10 @@ public class StartupTests
         Assert.Equal(Alert("WrongCredentials"), Text("AlertMessage"));
         Assert.True(Active("LoginForm"));
         Assert.Empty(GlobalPersistent.AppData.Users);
+
+        Host.Click("AlertClose");
+        LogInUpdated();
+        Assert.Equal("Start", Text("CONTENT_UPDATE_START"));
     }
 
     [Fact]
