@@ -242,6 +242,9 @@ public static class Scenes
         var menu = Add<SideSpringPanel>("Menu", canvas);
         var debug = Add<DebugPanel>("DebugPanel", menu.transform);
         var cache = Add<CacheControl>("CacheControl", menu.transform);
+        var threading = Add<ThreadingTesting>("ThreadingTesting", menu.transform);
+        threading.gameObject.AddComponent<Image>();
+        threading.startLoading = Btn("StartLoading", menu.transform, "Start loading");
         Btn("ClearUsersData", menu.transform, "Clear users' data", debug.ClearAllUsersData);
         Btn("RemoveSettings", menu.transform, "Remove settings", debug.RemoveSettingsFile);
         Btn("ClearCache", menu.transform, "Clear cache", cache.ClearCache);

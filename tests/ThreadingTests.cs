@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityThreading;
 using Xunit;
+using static App;
 
 public class ThreadingTests
 {
@@ -22,17 +23,13 @@ public class ThreadingTests
     [Fact]
     public void TheMainThreadDispatcherRunsWhatTheButtonDispatches()
     {
-        Host.Reset();
+        Start();
+        ToShowroom();
         var dispatcher = UnityThreadHelper.Dispatcher;
-        var go = new GameObject("ThreadingTesting");
-        go.AddComponent<Image>();
-        var testing = go.AddComponent<ThreadingTesting>();
-        testing.startLoading = new GameObject("StartLoading").AddComponent<Button>();
-        Host.Step();
-
-        Host.Click("StartLoading");
-        var task = (Task)typeof(ThreadingTesting).GetField("task", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(testing);
-        Assert.True(Host.RunUntil(() => task.HasEnded, 5));
+        Find<Button>("StartLoading").onClick.Invoke();
+        var task = (Task)typeof(ThreadingTesting).GetField("task", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find<ThreadingTesting>("ThreadingTesting"));
+        Assert.False(task.HasEnded);
+        Until(() => task.HasEnded);
         Assert.IsType<Texture2D>(task.Result);
 
         Texture2D handed = null;
