@@ -89,7 +89,7 @@ public class ArTests
     }
 
     [Fact]
-    public void TapSelectsDoubleTapShowsTheSunAndDragsMoveTurnAndLift()
+    public void TapSelectsDoubleTapShowsOrHidesTheSunAndDragsMoveTurnAndLift()
     {
         var scene = OpenAr();
         var item = DropCard(Design1, 540, 700);
@@ -107,6 +107,9 @@ public class ArTests
         Host.Tap(at.x, at.y);
         Assert.True(scene.SunSpaget.gameObject.activeSelf);
         Assert.Equal(item.transform.position, scene.SunSpaget.transform.position);
+        Host.Tap(at.x, at.y);
+        Host.Tap(at.x, at.y);
+        Assert.False(scene.SunSpaget.gameObject.activeSelf);
 
         Vector3 start = item.transform.position;
         Host.Drag(item.name, at.x, at.y, at.x + 200, at.y);

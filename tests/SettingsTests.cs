@@ -81,7 +81,7 @@ public class SettingsTests
     public void SetApiUrlRefusesAnIndexOutOfRange()
     {
         Start();
-        GlobalPersistent.Settings.SetApiUrl(5);
+        GlobalPersistent.Settings.SetApiUrl(GlobalPersistent.Settings.sources.Length);
         Assert.Equal(0, GlobalPersistent.Settings.currentApiSourceIndex);
         Assert.Equal(ApiUrl, GlobalPersistent.Settings.GetApiUrl());
     }

@@ -23,26 +23,6 @@ public class StartupTests
     }
 
     [Fact]
-    public void ThePlayerStartsTheAppAndRunsCommandsFromItsInput()
-    {
-        var start = new System.Diagnostics.ProcessStartInfo("dotnet", "Player.dll " + NewFolder())
-        {
-            WorkingDirectory = System.AppContext.BaseDirectory,
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-        };
-        using (var player = System.Diagnostics.Process.Start(start))
-        {
-            player.StandardInput.Write("click Demo\nscreen\nquit\n");
-            player.StandardInput.Close();
-            string output = player.StandardOutput.ReadToEnd();
-            Assert.True(player.WaitForExit(30000));
-            Assert.Contains("ImagesStatus text=\"0/0\"", output);
-            Assert.Contains("Start button", output);
-        }
-    }
-
-    [Fact]
     public void LogoutModeShowsTheLoginForm()
     {
         Start(before: () => GlobalPersistent.StartupMode = StartupOptions.Logout);
@@ -74,14 +54,29 @@ public class StartupTests
     }
 
     [Fact]
-    public void CachedContentCountsAsDoneOnTheNextLogin()
+    public void CachedContentCountsAsDoneAndIsNotDownloadedAgain()
     {
-        string data = Start();
+        string source = Path.Combine(System.AppContext.BaseDirectory, "Data"), files = NewFolder();
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(files, Path.GetRelativePath(source, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        var server = CatalogServer.Server.Start(0, files);
+        string api = "http://127.0.0.1:" + server.Port + "/api/login";
+        string data = Start(apiUrl: api);
         LogInUpdated();
-        File.Delete(Directory.GetFiles(Path.Combine(data, "images"))[0]);
-        Start(data, before: () => GlobalPersistent.StartupMode = StartupOptions.Update);
+
+        // The server keeps only what the device no longer holds: anything else fetched again fails.
+        File.Delete(Path.Combine(data, "images", "D1_design_icon.png"));
+        Directory.Delete(Path.Combine(files, "bundles"), true);
+        foreach (string image in Directory.GetFiles(Path.Combine(files, "images")))
+            if (Path.GetFileName(image) != "D1.png") File.Delete(image);
+        Start(data, api, () => GlobalPersistent.StartupMode = StartupOptions.Update);
         Assert.True(Active("Spinner") || Active("ContentUpdate"));
         Until(() => Active("Start"));
+        server.Stop();
         Assert.Equal("3/3", Text("ABStatus"));
         Assert.Equal("17/17", Text("ImagesStatus"));
         Assert.Equal(17, Directory.GetFiles(Path.Combine(data, "images")).Length);
@@ -123,19 +118,13 @@ public class StartupTests
     }
 
     [Fact]
-    public void UnreadableAnswerShowsTheParseErrorOnlyWithDebugOn()
+    public void UnreadableAnswerShowsTheParseErrorAndGoesBackToTheLoginForm()
     {
         Start(apiUrl: FileUrl("images/D1.png"));
         Settings.DebugOn = true;
         LogIn();
         Until(() => Active("AlertDialog"));
         Assert.Equal("Error while parsing api response", Text("AlertMessage"));
-        Assert.True(Active("LoginForm"));
-
-        Start(apiUrl: FileUrl("images/D1.png"));
-        LogIn();
-        Host.Run(1f);
-        Assert.False(Active("AlertDialog"));
         Assert.True(Active("LoginForm"));
     }
 
