@@ -25,7 +25,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal string name;
         internal object wait;
         internal float until;
         internal int frame;

@@ -111,15 +111,14 @@ namespace UnityEngine
         static void Tree(GameObject g, List<GameObject> all) { all.Add(g); foreach (var k in g.transform.kids) Tree(k.go, all); }
         static void Off(Component c) { if (c.live && !c.dead) { c.live = false; Call(c, "OnDisable"); } }
 
-        internal static Coroutine StartRoutine(MonoBehaviour m, IEnumerator e, string name)
+        internal static Coroutine StartRoutine(MonoBehaviour m, IEnumerator e)
         {
-            if (e == null) return null;
             if (m.dead || !m.go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + m.name + "' is inactive!");
                 return null;
             }
-            var r = new Coroutine { owner = m, name = name, frame = frame };
+            var r = new Coroutine { owner = m, frame = frame };
             r.stack.Push(e);
             routines.Add(r);
             Advance(r);

@@ -89,8 +89,9 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
-        public void StopCoroutine(string methodName) => Engine.Stop(r => r.owner == this && r.name == methodName);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
+        // Stops only coroutines started by name, and none is started so.
+        public void StopCoroutine(string methodName) { }
         public void StopAllCoroutines() => Engine.Stop(r => r.owner == this);
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Inv { m = this, n = methodName, t = Time.time + time });
