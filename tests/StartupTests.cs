@@ -7,7 +7,11 @@ using static App;
 
 public class StartupTests
 {
-    static string Alert(string name) => Host.LoadAsset<UI_Dialog.AlertMessageData>("Alerts/" + name + ".json").DefaultMessage;
+    static void ShowsAlert(string name)
+    {
+        Until(() => Active("AlertDialog"));
+        Assert.Equal(Host.LoadAsset<UI_Dialog.AlertMessageData>("Alerts/" + name + ".json").DefaultMessage, Text("AlertMessage"));
+    }
 
     [Fact]
     public void FirstStartMakesFoldersSavesSettingsAndAsksLoginOrDemo()
@@ -107,8 +111,7 @@ public class StartupTests
     {
         Start();
         LogIn("DEMO", "wrong");
-        Until(() => Active("AlertDialog"));
-        Assert.Equal(Alert("WrongCredentials"), Text("AlertMessage"));
+        ShowsAlert("WrongCredentials");
         Assert.True(Active("LoginForm"));
         Assert.Empty(GlobalPersistent.AppData.Users);
 
@@ -143,14 +146,12 @@ public class StartupTests
 
         Start(data, offline);
         LogIn("OTHER", "demo");
-        Until(() => Active("AlertDialog"));
-        Assert.Equal(Alert("WrongCredentials"), Text("AlertMessage"));
+        ShowsAlert("WrongCredentials");
 
         File.Delete(Path.Combine(data, "users_designs", "DEMO_designs.dat"));
         Start(data, offline);
         LogIn();
-        Until(() => Active("AlertDialog"));
-        Assert.Equal(Alert("NoContentInLocal"), Text("AlertMessage"));
+        ShowsAlert("NoContentInLocal");
         Assert.True(Active("LoginForm"));
     }
 
@@ -159,8 +160,7 @@ public class StartupTests
     {
         Start(apiUrl: UnreachableApiUrl());
         LogIn();
-        Until(() => Active("AlertDialog"));
-        Assert.Equal(Alert("ConnectionError"), Text("AlertMessage"));
+        ShowsAlert("ConnectionError");
         Assert.True(Active("LoginForm"));
     }
 
