@@ -62,6 +62,8 @@ public class Startup : MonoBehaviour {
     public void CancelUpdate()
     {
         Singleton<DownloadableResourceCacher>.Instance.StopAllCoroutines();
+        DownloadableResourceCacher.OnAbDownloaded -= OnABDownloaded;
+        DownloadableResourceCacher.OnImageDownloaded -= OnImageDownloaded;
         startupViewsSwitcher.Switch(LoginView);
     }
     
@@ -95,7 +97,7 @@ public class Startup : MonoBehaviour {
         loginCredentials.password = password;
         rememberme = _rememberme;
 
-        string relativeUrl = GlobalPersistent.Settings.GetApiUrl() + "?user=" + loginCredentials.username + "&pass=" + loginCredentials.password + "&cult=it";
+        string relativeUrl = GlobalPersistent.Settings.GetApiUrl() + "?user=" + System.Uri.EscapeDataString(loginCredentials.username) + "&pass=" + System.Uri.EscapeDataString(loginCredentials.password) + "&cult=it";
 
         Debug.Log(GlobalPersistent.Settings.GetApiUrl() + "?user=" + loginCredentials.username + "&cult=it");
 
@@ -119,6 +121,7 @@ public class Startup : MonoBehaviour {
                     ContentUpdate.Init();   // needed to reset error state
                     GlobalPersistent.Alert.Add(WrongCredentials);
                     startupViewsSwitcher.Switch(LoginView);
+                    www.Dispose();
                     yield break;
                 }
 
@@ -147,6 +150,7 @@ public class Startup : MonoBehaviour {
                 startupViewsSwitcher.Switch(LoginView);
             }
         }
+        www.Dispose();
     }
 
 

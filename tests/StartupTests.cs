@@ -121,6 +121,15 @@ public class StartupTests
     }
 
     [Fact]
+    public void APasswordWithReservedCharactersLogsIn()
+    {
+        Start();
+        LogIn("SYMBOLS", "p&ss+w#rd");
+        Until(() => Active("Start"));
+        Assert.Equal("SYMBOLS", GlobalPersistent.AppData.LastUser.username);
+    }
+
+    [Fact]
     public void UnreadableAnswerShowsTheParseErrorAndGoesBackToTheLoginForm()
     {
         Start(apiUrl: FileUrl("images/D1.png"));
@@ -181,6 +190,12 @@ public class StartupTests
         Assert.True(Active("LoginForm"));
         Host.Click("Register");
         Assert.Contains(Find<LoginForm>("LoginForm").ArtioscadRegisterPage, Application.openedURLs);
+
+        Find<Startup>("Startup").LogIn("DEMO", "demo", false);
+        Until(() => Active("ContentUpdate"));
+        Host.Click("CancelUpdate");
+        LogInUpdated();
+        Assert.All(GlobalPersistent.AppData.Categories[0].ItemList, i => Assert.NotNull(i.Icon));
     }
 
     [Fact]
