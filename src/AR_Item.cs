@@ -124,7 +124,7 @@ public class AR_Item : MonoBehaviour, IPointerDownHandler, IDragHandler, IBeginD
 				if (hit.collider.gameObject.layer == 11)
 				{
 					Ray camPointToRay = cam.ScreenPointToRay(eventData.position);
-					if (Physics.Raycast(camPointToRay, out hit, 20f, DefaultLayer))
+					if (Physics.Raycast(camPointToRay, out hit, 20f, 1 << DefaultLayer))
 					{
 						transform.position = hit.point;
 					}
@@ -161,8 +161,8 @@ public class AR_Item : MonoBehaviour, IPointerDownHandler, IDragHandler, IBeginD
 
 		if (childitems.Length > 1)
 		{
-			// Index 0 is this item itself, so only the items stacked on it are switched off.
-			for (int i = 1; i < childitems.Length; i++)
+			// Index 0 is this item itself; it and the items stacked on it are switched off.
+			for (int i = 0; i < childitems.Length; i++)
 				childitems[i].DraggingState(false);
 		}
 		else

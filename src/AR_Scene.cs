@@ -189,7 +189,7 @@ public class AR_Scene : MonoBehaviour
 		RaycastHit hit;
 		// On a miss the returned hit stays default and its collider is null. Callers check for
 		// that.
-		if (Physics.Raycast(ray, out hit, 20f))
+		if (Physics.Raycast(ray, out hit, 20f, layer))
 		{
 			Debug.DrawRay(ray.origin, hit.point - ray.origin, Color.green);
 
@@ -259,7 +259,8 @@ public class AR_Scene : MonoBehaviour
 			Vector3 pos = cam.transform.forward * arConfig.DistanceAhead;
 			// The starting item is pinned 0.01 above world y = 0, whatever the camera's height.
 			pos.y = 0.01f;
-			arItem.transform.position = pos;
+			if (arItem != null)
+				arItem.transform.position = pos;
 		}
 		// This is cleared even when no item was created.
 		arConfig.StartWithItem = false;

@@ -137,6 +137,7 @@ public class ViewItemCard : MonoBehaviour,IPointerClickHandler,IDragHandler,IBeg
 			if (OnCardDargInReleased != null) {
 				OnCardDargInReleased (eventData.position, item);
 			}
+			dragToSceneTrashhold = false;
 		}
 	}
 	#endregion

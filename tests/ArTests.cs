@@ -47,7 +47,13 @@ public class ArTests
         Assert.Equal(0.01f, item.transform.position.y, 3);
         Assert.Equal(ahead.z, item.transform.position.z, 3);
         Assert.Equal(11, item.gameObject.layer);
-        Assert.False(Find<AR_Scene>("AR_Scene").arConfig.StartWithItem);
+        var arConfig = Find<AR_Scene>("AR_Scene").arConfig;
+        Assert.False(arConfig.StartWithItem);
+
+        arConfig.ToAr(new Item { ItemName = "No model", ItemAB = ScriptableObject.CreateInstance<ItemAB>() });
+        Host.Run(0.1f);
+        Assert.Null(Object.FindObjectOfType<AR_Item>());
+        Assert.False(arConfig.StartWithItem);
     }
 
     [Fact]
@@ -138,6 +144,11 @@ public class ArTests
         Assert.Same(bottom.transform, top.transform.parent);
 
         from = ScreenOf(bottom.transform);
+        var e = new PointerEventData { position = new Vector2(from.x, from.y), pressPosition = new Vector2(from.x, from.y) };
+        bottom.OnBeginDrag(e);
+        Assert.False(bottom.GetComponent<Rigidbody>().useGravity);
+        Assert.False(bottom.GetComponent<Collider>().enabled);
+        bottom.OnEndDrag(e);
         Host.Drag(bottom.name, from.x, from.y, from.x, 100);
         Host.Step();
         Assert.True(bottom == null);
@@ -178,6 +189,7 @@ public class ArTests
         scene.RemoveItem(first);
         Host.Step();
         Assert.Single(Object.FindObjectsOfType<AR_Item>());
+        DropCard(Design1, 540, 1200);
         scene.DestroyAllSceneItems();
         Host.Step();
         Assert.Empty(Object.FindObjectsOfType<AR_Item>());
