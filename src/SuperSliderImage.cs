@@ -11,10 +11,9 @@ public class SuperSliderImage : MonoBehaviour
 
     public void SetSLide(SuperSliderSlide newSlide, float delay = 0.7f)
     {
-        CancelInvoke("LoadImageDelayed");
-
         if (newSlide != slide)
         {
+            CancelInvoke("LoadImage");
             slide = newSlide; // save new reference
 
             // load image
@@ -58,7 +57,8 @@ public class SuperSliderImage : MonoBehaviour
 
     IEnumerator LoadImageAndCreateSprite()
     {
-        WWW www = new WWW("file:///" + slide.filePath);
+        SuperSliderSlide loadingSlide = slide;
+        WWW www = new WWW("file:///" + loadingSlide.filePath);
         yield return www;
 
         if (string.IsNullOrEmpty(www.error))
@@ -70,8 +70,8 @@ public class SuperSliderImage : MonoBehaviour
 
             if (spr != null)
             {
-                image.sprite = spr;
-                slide.sprite = spr;
+                if (loadingSlide == slide) image.sprite = spr;
+                loadingSlide.sprite = spr;
             }
         }
         else
@@ -107,9 +107,6 @@ public class SuperSliderImage : MonoBehaviour
                 foreach (var otherImage in otherImages)
                 {
                     otherImage.image.sprite = spr;
-
-                    otherImage.image.gameObject.SetActive(true);
-                    otherImage.spinner.gameObject.SetActive(false);
                 }
 
             }
@@ -121,6 +118,12 @@ public class SuperSliderImage : MonoBehaviour
 
         image.gameObject.SetActive(true);
         spinner.gameObject.SetActive(false);
+
+        foreach (var otherImage in otherImages)
+        {
+            otherImage.image.gameObject.SetActive(true);
+            otherImage.spinner.gameObject.SetActive(false);
+        }
 
         // Clear WWW
         www.Dispose();

@@ -142,6 +142,13 @@ public class ShowroomTests
         Assert.True(Active("SliderToolbar"));
 
         Until(() => images.All(i => i.image.sprite != null));
+        SuperSliderSlide first = new SuperSliderSlide("A", slides[0].LocaImage), second = new SuperSliderSlide("B", slides[1].LocaImage);
+        images[0].SetSLide(first, 0);
+        Host.Step();
+        images[0].SetSLide(second, 5);
+        Until(() => first.sprite != null || second.sprite != null);
+        Assert.Null(second.sprite);
+        Assert.NotSame(first.sprite, images[0].image.sprite);
         var texture = Host.Find("SlideImage1").GetComponent<SuperSliderImage>().image.sprite.texture;
         Host.Click("CloseSlider");
         Assert.False(Active("SliderPanel"));
