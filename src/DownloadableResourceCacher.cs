@@ -168,16 +168,18 @@ public class DownloadableResourceCacher : Singleton<DownloadableResourceCacher> 
         } else {
             Debug.LogError(www.error);
         }
+        www.Dispose();
     }
 
     IEnumerator DownloadImageFromStack(DownloadabaleResource image) {
         WWW www = new WWW(image.url);
         yield return www;
         if (string.IsNullOrEmpty(www.error)) {
-            ImageCachingHelper.SaveTextureToDevice(www.texture, image.cachingPath, image.extension);
+            Texture2D texture = www.texture;
+            ImageCachingHelper.SaveTextureToDevice(texture, image.cachingPath, image.extension);
             imagesStatus.completed += 1;
             // The decoded texture is only needed for saving; it is destroyed to free its memory.
-            DestroyImmediate(www.texture);
+            DestroyImmediate(texture);
         } else {
             Debug.LogError(www.error);
             imagesStatus.failed += 1;
