@@ -118,7 +118,15 @@ public static class ApiParser
                 item.YouTube = designNode["YouTube"].Value;
                 item.Favorite = designNode["Favorite"].AsBool;
 
+#if UNITY_IOS
+                item.UriCurrentPlatformAB= item.Uri2IosAB;
+#elif UNITY_WEBGL
+                item.UriCurrentPlatformAB= item.Uri2WebAB;
+#elif UNITY_STANDALONE
+                item.UriCurrentPlatformAB= item.Uri2PcAB;
+#else
                 item.UriCurrentPlatformAB= item.Uri2AndroidAB;
+#endif
             }
         }
 
