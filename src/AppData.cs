@@ -83,6 +83,9 @@ public class AppData : ScriptableObject {
             RemoveUserDesignItems(item);
         }
 
+        Users.Clear();
+        LastUser = null;
+
         string path = DataPersister.GetDataFilePathOnRoot(UsersDataFilename);
         DataPersister.RemoveFile(path);
     }

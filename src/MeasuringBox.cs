@@ -111,9 +111,7 @@ public class MeasuringBox : MonoBehaviour
         float heightBy_l = scale.y/scale.z;
         if (heightBy_l > maxHF)
         {
-            // Uses 2.0 where the other side uses maxHF, so the two side labels scale differently
-            // for the same ratio.
-            hfA = 2.0f / heightBy_l;
+            hfA = maxHF / heightBy_l;
             heightBy_l = maxHF;
         }
 

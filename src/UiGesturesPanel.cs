@@ -49,7 +49,7 @@ public class UiGesturesPanel : MonoBehaviour, IDragHandler, IPointerDownHandler,
 
 	void MoveRig()
 	{
-		RigTransform.position = Vector3.MoveTowards(RigTransform.position, desiredRigPosition, DollyStep * Time.deltaTime);
+		RigTransform.position = Vector3.MoveTowards(RigTransform.position, desiredRigPosition, RigStep * Time.deltaTime);
 
 		if ((desiredRigPosition - RigTransform.position).magnitude < 0.05f)
 		{
@@ -60,7 +60,7 @@ public class UiGesturesPanel : MonoBehaviour, IDragHandler, IPointerDownHandler,
 	void DollyCamera()
 	{
 		var pos = CameraTransform.localPosition;
-		pos.z = Mathf.MoveTowards(pos.z, desiredCameraDistance, RigStep * Time.deltaTime);
+		pos.z = Mathf.MoveTowards(pos.z, desiredCameraDistance, DollyStep * Time.deltaTime);
 		CameraTransform.localPosition = pos;
 
 		if (Mathf.Abs(Mathf.Abs(desiredCameraDistance) - Mathf.Abs(pos.z)) < 0.05f)
