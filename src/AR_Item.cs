@@ -121,7 +121,7 @@ public class AR_Item : MonoBehaviour, IPointerDownHandler, IDragHandler, IBeginD
 			if (Physics.Raycast(ray, out hit, 20f, movingOnLayer))
 			{
 				Debug.DrawRay(ray.origin, hit.point - ray.origin, Color.yellow);
-				if (hit.collider.gameObject.layer == 11)
+				if (hit.collider.gameObject.layer == DefaultLayer)
 				{
 					Ray camPointToRay = cam.ScreenPointToRay(eventData.position);
 					if (Physics.Raycast(camPointToRay, out hit, 20f, 1 << DefaultLayer))
@@ -154,8 +154,8 @@ public class AR_Item : MonoBehaviour, IPointerDownHandler, IDragHandler, IBeginD
 	{
 		doubleTapInitialized = false;
 		CancelInvoke("SingleTap");
-		// Layer 2 is Unity's Ignore Raycast layer, so the item is not hit by its own drag rays.
-		gameObject.SetLayer(2, true);
+		// IgnoreLayer is Unity's Ignore Raycast layer, so the item is not hit by its own drag rays.
+		gameObject.SetLayer(IgnoreLayer, true);
 
 		AR_Item[] childitems = GetComponentsInChildren<AR_Item>();
 
@@ -197,7 +197,7 @@ public class AR_Item : MonoBehaviour, IPointerDownHandler, IDragHandler, IBeginD
 				ArScene.Bin.SetActive(false);
 			}
 		}
-		gameObject.SetLayer(11, true);
+		gameObject.SetLayer(DefaultLayer, true);
 
 		AR_Item[] childitems = GetComponentsInChildren<AR_Item>();
 

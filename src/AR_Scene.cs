@@ -132,7 +132,7 @@ public class AR_Scene : MonoBehaviour
 		// worldPositionStays false keeps the prefab's local position, rotation and scale under
 		// this transform.
 		newItem.transform.SetParent(this.transform, false);
-		newItem.layer = 11;
+		newItem.layer = ObjectsLayer;
 
 		MeshCollider[] mcolliders = newItem.transform.GetComponentsInChildren<MeshCollider>();
 		foreach (MeshCollider c in mcolliders)
@@ -309,7 +309,7 @@ public class AR_Scene : MonoBehaviour
 
 		ghost.transform.SetParent(this.transform, false);
 		// Ignore Raycast, so the ghost never blocks the placement rays cast through it.
-		ghost.layer = 2;
+		ghost.layer = IgnoreLayer;
 
 		RaycastHit hit = RayCast(cam, screenPos, MovingOnLayer);
 		if (hit.collider != null)
