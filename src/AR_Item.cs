@@ -109,8 +109,7 @@ public class AR_Item : MonoBehaviour, IPointerDownHandler, IDragHandler, IBeginD
 			ArScene.Bin.SetActive(true);
 		else
 			ArScene.Bin.SetActive(false);
-		int touchCount = 1;
-		touchCount = Input.touchCount;
+		int touchCount = Input.touchCount;
 		if (touchCount < 2)
 		{
 			Vector3 screen = eventData.position;

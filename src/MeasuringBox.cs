@@ -81,18 +81,12 @@ public class MeasuringBox : MonoBehaviour
         Cube.localScale = scale * 1.01f;
         Cube.position = position;
 
-        float w = ((scale.x * 1.01f)/2);
-        float l = (scale.z * 1.01f)/2;
-        float h = (scale.y * 1.01f)/2;
-
         // Metres to centimetres to one decimal place. Example: 0.2345 m gives round(234.5) = 234
         // or 235, then /10 = 23.4 or 23.5 cm.
         string widthText = ((Mathf.Round(scale.x * 1000f))/10).ToString() + " cm";
         string lengthText = ((Mathf.Round(scale.z * 1000f))/10).ToString() + " cm";
         string heightText = ((Mathf.Round(scale.y * 1000f))/10).ToString() + " cm";
         string[] labels = { widthText, lengthText, heightText };
-
-        float minComponent = Vecto3Helper.MinComponent(scale);
 
         float maxHF = 1.8f;
         float hfB = 1f;

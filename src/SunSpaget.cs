@@ -43,8 +43,7 @@ public class SunSpaget : MonoBehaviour {
 		}
 	}
 	public void OnSunBeginDrag(BaseEventData eventData){
-		int fingers=1;
-		fingers=Input.touchCount;
+		int fingers=Input.touchCount;
 		PointerEventData ped=eventData as PointerEventData;
 		// Fewer than two touches (a mouse gives zero) means horizontal. Otherwise the vertical
 		// plane is placed at the sun, facing the world origin.

@@ -140,7 +140,7 @@ public class UiGesturesPanel : MonoBehaviour, IDragHandler, IPointerDownHandler,
 		if (click) {
 			Ray ray = Camera.main.ScreenPointToRay(eventData.position);
 			RaycastHit hit;
-			if(Physics.Raycast(ray, out hit, 20, (int)showroomItemsLayer)) {
+			if(Physics.Raycast(ray, out hit, 20, showroomItemsLayer)) {
 				if(OnItemClicked != null) {
 					OnItemClicked();
 				}

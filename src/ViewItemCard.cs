@@ -68,7 +68,7 @@ public class ViewItemCard : MonoBehaviour,IPointerClickHandler,IDragHandler,IBeg
 				// Only the first frame past the thresholds spawns the ghost and raises
 				// OnCardStartDragIn; later frames only move it.
 				if (!dragToSceneTrashhold) {
-					ViewItemCardGhost cg=(ViewItemCardGhost)Instantiate(ghost);
+					ViewItemCardGhost cg=Instantiate(ghost);
 					cg.thumb.sprite=thumb.sprite;
 					cg.title.text=title.text;
 					dragGhost=cg.transform;
@@ -78,8 +78,7 @@ public class ViewItemCard : MonoBehaviour,IPointerClickHandler,IDragHandler,IBeg
 					}
 					// Hides the card while its ghost is shown; GhostToNormal restores the
 					// unselected colour, not SelectedColor.
-					Color C=new Color(1,1,1,0);
-					cardPanelImage.color=C;
+					cardPanelImage.color=new Color(1,1,1,0);
 				}
 				if (dragGhost != null) {
 					dragGhost.position=eventData.position;
