@@ -37,7 +37,7 @@ public static class ApiParser
             {
                 JSONNode msg = messagesList[i];
                 
-                MessageItem item = new MessageItem();;
+                MessageItem item = new MessageItem();
                 item.Sequence = msg[0].AsInt;
                 item.Message = msg[1].Value;
                 item.MessageType = msg[2].AsInt;
@@ -76,13 +76,13 @@ public static class ApiParser
                 item.FileName = designNode["FileName"].Value;
                 item.FileDesc = designNode["FileDesc"].Value;
                 item.FileSize = designNode["FileSize"].Value;
-                item.Category = designNode["Category"].Value;;
+                item.Category = designNode["Category"].Value;
                 item.FilePriceCurrency = designNode["FilePriceCurrency"].Value;
                 item.FilePriceValue = designNode["FilePriceValue"].AsFloat;
                 item.UploadedDateTime = designNode["UploadedDateTime"].Value;
                 item.BoxDimensionLength = designNode["BoxDimensionLength"].AsFloat;
                 item.BoxDimensionWidth = designNode["BoxDimensionWidth"].AsFloat;
-                item.BoxDimensionHeight = designNode["BoxDimensionHeight"].AsFloat;;
+                item.BoxDimensionHeight = designNode["BoxDimensionHeight"].AsFloat;
                 item.BoxDimensionThickness = designNode["BoxDimensionThickness"].AsFloat;
                 item.FileNote = designNode["FileNote"].Value;
                 item.IsParametric= designNode["IsParametric"].AsBool;
