@@ -67,7 +67,7 @@ public class StartupTests
             Directory.CreateDirectory(Path.GetDirectoryName(copy));
             File.Copy(file, copy);
         }
-        var server = CatalogServer.Server.Start(0, files);
+        var server = CatalogServer.Server.Start(FreePort(), files);
         string api = "http://127.0.0.1:" + server.Port + "/api/login";
         string data = Start(apiUrl: api);
         LogInUpdated();

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -18,13 +17,6 @@ namespace CatalogServer
 
         public static Server Start(int port, string dataFolder = null)
         {
-            if (port == 0)
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
             Server s = new Server { Port = port, data = Path.GetFullPath(dataFolder ?? Path.Combine(AppContext.BaseDirectory, "Data")) };
             s.listener = new HttpListener();
             s.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
