@@ -1,10 +1,9 @@
 // Stand-in for the engine: the transform hierarchy with local and world placement.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 lp, ls = Vector3.one;
         internal Quaternion lr = Quaternion.identity;
@@ -17,7 +16,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => kids[index];
         public void SetAsFirstSibling() { if (par is object) { par.kids.Remove(this); par.kids.Insert(0, this); } }
         public void SetAsLastSibling() { if (par is object) { par.kids.Remove(this); par.kids.Add(this); } }
-        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
